@@ -84,6 +84,7 @@ public class Book
         Debug.Log("==getMarkHashTable==");
         if (mark_list == null)
         {
+            return new Hashtable();
         }
         Hashtable table = new Hashtable();
         for (int i = 0, max = mark_list.Count; i < max; i++)

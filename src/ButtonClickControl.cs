@@ -52,6 +52,7 @@ public class ButtonClickControl : MonoBehaviour
         GameObject go = PickObject(fingerPos);
         if (go != null && go.tag == "Click2DButton")
         {
+            ChangeButtonTex(go, 0);
         }
     }
 
@@ -61,6 +62,7 @@ public class ButtonClickControl : MonoBehaviour
         GameObject go = PickObject(fingerPos);
         if (go != null && go.tag == "Click2DButton")
         {
+            ChangeButtonTex(go, 1);
             ClickEvent(go.name);
         }
     }

@@ -124,7 +124,7 @@ public class CanBaoBaoControl : MonoBehaviour
     {
         transform.localScale = Vector3.one*2;
     }
-    void Disable()
+    void OnDisable()
     {
         foreach (Transform item in canBaoBao.transform)
         {

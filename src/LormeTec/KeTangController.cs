@@ -259,6 +259,7 @@ namespace LormeTec {
 					break;
 				}
 			}
+			m_BiaoZhuAvalible = hasBiaoZhu;
 			// The annotation switch starts locked even when hasBiaoZhu is true; it is unlocked
 			// only through OpenBiaoZhuToggle.
 			m_Toggle_BiaoZhu.interactable = false;
@@ -383,8 +384,8 @@ namespace LormeTec {
 			// GameManager a second time with the same value.
 			m_Toggle_BiaoZhu.isOn = m_BiaoZhuIsOn;
 			m_Toggle_BiaoZhu.targetGraphic.color = m_BiaoZhuIsOn ? Color.clear : Color.white;
-			// m_BiaoZhuAvalible is never assigned in this class, so resuming leaves the annotation
-			// switch locked unless it is set elsewhere.
+			// m_BiaoZhuAvalible is set by ResetController, so resuming unlocks the switch only on a
+			// model with word tags.
 			m_Toggle_BiaoZhu.interactable = m_BiaoZhuAvalible;
 		}
 			
