@@ -367,10 +367,11 @@ namespace LormeTec {
 		/// </summary>
 		public void PauseBiaoZhu() {
 			GameManager._Instance.ToggleBiaoZhu(false);
-			// The previous on/off state is saved before isOn is cleared; clearing it raises
-			// ToggleBiaoZhu(false), which would otherwise overwrite m_BiaoZhuIsOn with false.
-			m_BiaoZhuIsOn = m_Toggle_BiaoZhu.isOn;
+			// The previous on/off state is read before isOn is cleared and stored after it: clearing
+			// it raises ToggleBiaoZhu(false), which overwrites m_BiaoZhuIsOn with false.
+			bool biaoZhuIsOn = m_Toggle_BiaoZhu.isOn;
 			m_Toggle_BiaoZhu.isOn = false;
+			m_BiaoZhuIsOn = biaoZhuIsOn;
 			m_Toggle_BiaoZhu.targetGraphic.color = Color.white;
 			m_Toggle_BiaoZhu.interactable = false;
 		}
