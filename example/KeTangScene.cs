@@ -182,8 +182,8 @@ public static class KeTangScene {
 		if (go.GetComponent<Actor> () != null) {
 			states.Add ("model, rotation " + go.transform.localEulerAngles);
 		}
-		if (states.Count > 0) {
-			Console.WriteLine (indent + go.name + ": " + string.Join (", ", states));
+		if (states.Count > 0 || go.transform.childCount > 0) {
+			Console.WriteLine (indent + go.name + (states.Count > 0 ? ": " : "") + string.Join (", ", states));
 		}
 		foreach (Transform child in go.transform) {
 			Print (child.gameObject, indent + "  ");

@@ -315,10 +315,7 @@ namespace UnityEngine {
 			set { localPosition = m_Parent == null ? value : value - m_Parent.position; }
 		}
 
-		public Vector3 eulerAngles {
-			get { return localEulerAngles; }
-			set { localEulerAngles = value; }
-		}
+		public Vector3 eulerAngles { get { return localEulerAngles; } }
 
 		public int childCount { get { return m_Children.Count; } }
 

@@ -165,7 +165,6 @@ namespace UnityEngine {
 
 	public static class Screen {
 
-		public static int width = 1080;
 		public static int height = 1920;
 		public static Rect safeArea = new Rect (0, 0, 1080, 1860);
 	}
