@@ -261,7 +261,7 @@ namespace LormeTec {
 			}
 			m_BiaoZhuAvalible = hasBiaoZhu;
 			// The annotation switch starts locked even when hasBiaoZhu is true; it is unlocked
-			// only through OpenBiaoZhuToggle.
+			// through OpenBiaoZhuToggle, or by UnPauseBiaoZhu through m_BiaoZhuAvalible.
 			m_Toggle_BiaoZhu.interactable = false;
 			m_Toggle_BiaoZhu.isOn = false;
 			m_Toggle_BiaoZhu.targetGraphic.color = Color.white;
