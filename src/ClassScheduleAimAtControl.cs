@@ -123,13 +123,14 @@ public class ClassScheduleAimAtControl : MonoBehaviour
     {
         AudioPlayCollider.enabled = true;
         AudioPlayUI.transform.localScale = new Vector3(100, 100, 1);
-        // Repeats every animationOnceTime seconds; calling this again without stopping first adds
-        // a second repeat.
+        // Repeats every animationOnceTime seconds; a repeat already running is cancelled first.
+        CancelInvoke("PlayUIAnimation");
         InvokeRepeating("PlayUIAnimation", 0, animationOnceTime);
     }
     public void StopUIAnimationNormal()
     {
         AudioPlayCollider.enabled = true;
+        AudioPlayUI.transform.localScale = new Vector3(100, 100, 1);
         CancelInvoke("PlayUIAnimation");
         animationFrameIndex = 0;
         AudioPlayUI.GetComponent<Renderer>().material.mainTexture =resetTexture;

@@ -196,5 +196,7 @@ public class ComponentTests {
 		control.PlayAudioAnimation (-1);
 		Assert.Equal (new Vector3 (0, 0, 1), audio.transform.localScale);
 		Assert.False (audio.GetComponent<BoxCollider> ().enabled);
+		control.PlayAudioAnimation (0);
+		Assert.Equal (new Vector3 (100, 100, 1), audio.transform.localScale);
 	}
 }
