@@ -66,8 +66,7 @@ namespace LormeTec {
 		Vector2 oldObjUpVector2 = Vector2.zero;//模式下的位置偏移，若无标注或者选择微课模式则上移；若有标注则不变
 
 			//获取statusBar高度，判断展示的页面
-			float statusBarHieight = 0;
-				statusBarHieight = GameInteraction.MsgGetStatusBarHeight();
+			float statusBarHieight = GameInteraction.MsgGetStatusBarHeight();
 				Debug.Log("==statusBarHieight==" + statusBarHieight);
 
 			// Both layouts exist in the scene; index 0 is portrait and index 1 landscape. Every
@@ -190,7 +189,7 @@ namespace LormeTec {
 			ToggleGroup toggleGroup = m_Panel_Models.GetComponent<ToggleGroup> ();
 			for (int i = 0; i < modelDatas.Count; i++) {
 				LormeTecModel.Data.Data_Nml nmlData = modelDatas [i];
-				GameObject toggleObj = Instantiate (m_Prefab_ModelToggle, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject toggleObj = Instantiate (m_Prefab_ModelToggle, Vector3.zero, Quaternion.identity);
 				// Yielding the new object only defers to the next frame, so one toggle is built
 				// per frame; callbacks can fire before the list is complete.
 				yield return toggleObj;
