@@ -67,10 +67,9 @@ public class Book
         // "page" is required: a missing key throws here, and a value that is not an object makes
         // page_dic null.
         var page_dic = jsonContent["page"] as Dictionary<string, object>;
-        Dictionary<string, object>.KeyCollection keyColl = page_dic.Keys;
         // Each key is a page index and its value the mark id, e.g. {"1": "1"} yields one Page
         // built from ("1", "1").
-        foreach (string s in keyColl)
+        foreach (string s in page_dic.Keys)
         {
             Page p = new Page();
 
