@@ -78,8 +78,8 @@ public class CanBaoBaoControl : MonoBehaviour
             {
                 GameObject littledian = GameObject.Instantiate(linePrefab);
                 ResetTransform(littledian.transform, canBaoBao, Vector3.one, new Vector3(middle+i*dianDis-dianDis/2, 0, 0));
-                RectTransform leftRect = littledian.GetComponent<RectTransform>();
-                leftRect.sizeDelta = new Vector2(dianDis - dian.GetComponent<RectTransform>().sizeDelta.x, leftRect.sizeDelta.y);
+                RectTransform lineRect = littledian.GetComponent<RectTransform>();
+                lineRect.sizeDelta = new Vector2(dianDis - dian.GetComponent<RectTransform>().sizeDelta.x, lineRect.sizeDelta.y);
                 // Labels alternate above and below the strip: for even i + 1, -0 becomes 1
                 // (above); otherwise -1 (below).
                 float flag = -(i + 1)%2;
