@@ -19,7 +19,7 @@ public class ClassScheduleAimAtControl : MonoBehaviour
     public GameObject AudioPlayUI;
     public Collider AudioPlayCollider;
     /// <summary>
-    /// Audio Paly 显示物体材质
+    /// Audio Play 显示物体材质
     /// </summary>
     public Texture2D[] animationTextures;
     int animationFrame;
